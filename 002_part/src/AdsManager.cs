@@ -228,6 +228,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 	{
 
 		InitializeFirebase();
+		StartCoroutine(CheckConsent());
 
 	}
 	void InitializeFirebase()
@@ -241,6 +242,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 		InitilizeUnityAds();
 		InitializeAdmob();
 		InitializeHeyzap();
+		StartChartboost();
 
         for (int i = 0; i < skus.Length; i++)
         {
@@ -658,6 +660,8 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 		Chartboost.didCloseInterstitial += ClosedChartboostInterstitials; //called when user closes the ad
 		Chartboost.didCompleteRewardedVideo += didCompleteRewardedVideo;
 		Chartboost.didDismissRewardedVideo += didDismissRewardedVideo;
+		Chartboost.didFailToLoadRewardedVideo += didFailToLoadRewardedVideo;
+		Chartboost.didCloseRewardedVideo += didCloseRewardedVideo;
 	}
 	bool hasChartBoostAds_Interstitial()
 	{
@@ -1385,7 +1389,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 					if(i>0) 
 						splitRange[i] += splitRange[i-1];
 					print(randomIndex + "value " + i + " " + splitRange[i]);
-					if(randomIndex<=splitRange[i]) {
+					if(randomIndex<splitRange[i]) {
 						network = allPlacements.placements[placementIndex].networkName[i];
 						break;
 					}
@@ -1421,9 +1425,9 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 			}
 			return false;
 		case "Chartboost":
-			if (HasHeyzapInterstitial())
+			if (hasChartBoostAds_Interstitial())
 			{
-				ShowHeyzapInterstitial();
+				ShowChartBoost_Interstitial();
 				return true;
 			}
 			return false;

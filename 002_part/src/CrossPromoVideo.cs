@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.IO;
 using UnityEngine.Video;
-using UnityEngine.Networking;
 using TelreVel;
 
 /// <summary>

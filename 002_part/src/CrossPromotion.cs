@@ -164,6 +164,8 @@ public class CrossPromotion : MonoBehaviour
     /// </summary>
     IEnumerator Requesting()
     {
+        // A new MetaData each time, so the one handed to a playing CrossPromoVideo is not changed under it.
+        availableMeta = new MetaData();
         int randomIndex = UnityEngine.Random.Range(0, crossPromoMetaData.name.Count);
         // The cache file names use only the last path segment of the game name. Two games that
         // share that segment would share cached files.

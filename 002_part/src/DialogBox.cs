@@ -29,7 +29,7 @@ public class DialogBox : MonoBehaviour {
     /// The two-button form. Without an image, the image is hidden and the texts and buttons are
     /// recentred, with the buttons spread to x = ±150.
     /// </summary>
-    public void SetPopUpDetails(string popUpName,string heading, string positiveButtonText, string negativeButtonText, string instruction, Sprite image,string bottomLine)
+    public void SetPopUpDetails(string popUpName,string heading, string positiveButtonText, string negativeButtonText, string instruction, Sprite image = null, string bottomLine = "")
     {
         gameObject.name = popUpName;
         headingText.text = heading;

@@ -59,6 +59,7 @@ public class ServerManager : MonoBehaviour
         _AdsPlacemenFileName= "AdsPlacement.json";
         myData = new Data();
         StartCoroutine(HitUrl());
+        StartCoroutine(GetAdsEcpm());
     }
     public string moreGamesURL
     {
@@ -96,12 +97,11 @@ public class ServerManager : MonoBehaviour
             {
                 updateAdsIds = true;
             }
-            // The more-games timestamp is stored immediately, so updateMoreGames is true only for
-            // the launch that first sees the change.
+            // The more-games timestamp is stored by CrossPromotion, which refetches its list when
+            // it sees the change; storing it here as well hid the change from CrossPromotion.
             if (moreGameUpdatedTime != PlayerPrefs.GetString("MoreGameUpdatedTime", "00:00"))
             {
                 updateMoreGames = true;
-                PlayerPrefs.SetString("MoreGameUpdatedTime", moreGameUpdatedTime);
 
             }
             if (placementUpdatedTime != PlayerPrefs.GetString("PlacementUpdatedTime", "00:00"))

@@ -107,6 +107,9 @@ public class AdTests
         MetaData meta = w.Get<CrossPromotion>().availableMeta;
         string name = meta.name, link = meta.link;
         Assert.True(w.Ads.HasCrossPromoVideoAvailable());
+        // The next promo request picks the other game, which must not change the one playing.
+        int other = name == "Space Run" ? 1 : 0;
+        UnityEngine.Random.InitState(Enumerable.Range(0, 1000).First(s => { UnityEngine.Random.InitState(s); return UnityEngine.Random.Range(0, 2) == other; }));
         w.Ads.ShowCrossPromoVideoAvailable();
         CrossPromoVideo video = w.Dialog("CrossPromoVideo(Clone)").GetComponent<CrossPromoVideo>();
         Assert.Equal(1, PlayerPrefs.GetInt("G_Impression"));

@@ -173,5 +173,9 @@ public class AdTests
         w.Press("STORAGE_PERMISSION", "Allow");
         Assert.True(w.Ads.HasCrossPromoVideoAvailable());
         Assert.Null(w.Dialog("STORAGE_PERMISSION"));
+
+        w.Ads.ShowPermissionPopUp(AdsManager.SensitiveInfo.IPAddress);
+        w.Press("IPAddress", "Allow");
+        Assert.Equal("true", PlayerPrefs.GetString("IPPermission"));
     }
 }

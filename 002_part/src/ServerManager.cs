@@ -97,8 +97,8 @@ public class ServerManager : MonoBehaviour
             {
                 updateAdsIds = true;
             }
-            // The more-games timestamp is stored by CrossPromotion, which refetches its list when
-            // it sees the change; storing it here as well hid the change from CrossPromotion.
+            // The more-games timestamp is stored only by CrossPromotion, which refetches its list
+            // when it sees the change.
             if (moreGameUpdatedTime != PlayerPrefs.GetString("MoreGameUpdatedTime", "00:00"))
             {
                 updateMoreGames = true;

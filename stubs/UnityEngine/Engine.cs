@@ -89,7 +89,7 @@ namespace UnityEngine
     {
         Transform parentValue;
         internal readonly List<Transform> children = new List<Transform>();
-        public Transform parent { get { return parentValue; } set { SetParent(value); } }
+        public Transform parent { get { return parentValue; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
@@ -277,7 +277,6 @@ namespace UnityEngine
             if (r.wait is WaitForSeconds) return Time.time >= r.until;
             if (r.wait is WWW) return ((WWW)r.wait).isDone;
             if (r.wait is AsyncOperation) return ((AsyncOperation)r.wait).isDone;
-            if (r.wait is Coroutine) return ((Coroutine)r.wait).done;
             return Time.frameCount > r.frame;
         }
 

@@ -20,8 +20,8 @@ namespace GoogleMobileAds.Api
 
     public class AdSize { public static readonly AdSize SmartBanner = new AdSize(); }
     public enum AdPosition { Top, Bottom }
-    public class AdFailedToLoadEventArgs : EventArgs { public string Message; }
-    public class Reward : EventArgs { public string Type; public double Amount; }
+    public class AdFailedToLoadEventArgs : EventArgs { }
+    public class Reward : EventArgs { }
 
     public class BannerView
     {
@@ -45,7 +45,7 @@ namespace GoogleMobileAds.Api
         {
             loaded = !string.IsNullOrEmpty(adUnitId) && MobileAds.standInReady;
             if (loaded) { if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty); }
-            else if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+            else if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs());
         }
         public bool IsLoaded() { return loaded && MobileAds.standInReady; }
         public void Show()
@@ -71,7 +71,7 @@ namespace GoogleMobileAds.Api
             if (!IsLoaded()) return;
             loaded = false;
             Debug.Log("AdMob rewarded video shown: " + adUnitId);
-            if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "reward", Amount = 1 });
+            if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
         }
     }
 }

@@ -8,8 +8,8 @@ using UnityEngine;
 
 namespace OnePF
 {
-    public enum OptionsVerifyMode { VERIFY_EVERYTHING, VERIFY_SKUS, VERIFY_ONLY_KNOWN }
-    public enum SearchStrategy { INSTALLER, BEST_FIT, INSTALLER_THEN_BEST_FIT }
+    public enum OptionsVerifyMode { VERIFY_EVERYTHING }
+    public enum SearchStrategy { INSTALLER_THEN_BEST_FIT }
 
     public class Options
     {
@@ -26,7 +26,7 @@ namespace OnePF
         public const string STORE_GOOGLE = "google", STORE_YANDEX = "yandex", STORE_SLIDEME = "slideme";
     }
 
-    public class SkuDetails { public string Sku, Price; }
+    public class SkuDetails { public string Price; }
 
     public class Purchase
     {
@@ -73,7 +73,7 @@ namespace OnePF
         /// <summary>Stand-in only: a test's own call marks the sku paid in the store.</summary>
         public static void MarkPaid(string sku) { paid.Add(sku); }
         /// <summary>Stand-in only: a test's own call gives the store's details of the sku.</summary>
-        public static void SetSkuDetails(string sku, string price) { details[sku] = new SkuDetails { Sku = sku, Price = price }; }
+        public static void SetSkuDetails(string sku, string price) { details[sku] = new SkuDetails { Price = price }; }
 
         public static void mapSku(string sku, string storeName, string storeSku) { skuMap[sku] = storeSku; }
 

@@ -18,8 +18,7 @@ namespace UnityEngine
         string objectName;
         public virtual string name { get { return objectName; } set { objectName = value; } }
 
-        public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed && !o.Gone(); }
-        internal virtual bool Gone() { return false; }
+        public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
         public static bool operator ==(Object a, Object b) { return ReferenceEquals(a, b) || (!a && !b); }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && !this; }
@@ -67,7 +66,7 @@ namespace UnityEngine
         }
         internal void Attach(Component c) { c.gameObject = this; components.Add(c); }
 
-        public T GetComponent<T>() { return components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault(); }
+        public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
         public T GetComponentInChildren<T>()
         {
             T own = GetComponent<T>();
@@ -80,7 +79,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        internal override bool Gone() { return gameObject != null && gameObject.destroyed; }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
     }
@@ -350,7 +348,7 @@ namespace UnityEngine
             copy.activeSelfValue = source.activeSelfValue;
             map[source] = copy;
             map[source.transform] = copy.transform;
-            foreach (Component c in source.components.Where(c => c != source.transform && !c.destroyed))
+            foreach (Component c in source.components.Where(c => c != source.transform))
             {
                 Component n = (Component)Activator.CreateInstance(c.GetType());
                 copy.Attach(n);

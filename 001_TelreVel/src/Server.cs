@@ -98,7 +98,7 @@ namespace TelreVel
             }
             else
             {
-                apistring = "https://mediation.adbackend.example/GMediationApi/v1.1/api/Placement/get?";
+                apistring = "https://mediation.adbackend.example/GMediationApi/v1.1/api/VideoStats/save?";
             }
             // Impression and click counts come from PlayerPrefs at call time and are 0 when never
             // stored, so the URL reflects whatever was saved before this call.

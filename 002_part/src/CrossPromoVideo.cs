@@ -133,9 +133,9 @@ public class CrossPromoVideo : MonoBehaviour
         }
         if (videoPlayer.isPrepared && videoPlayer.isPlaying)
         {
-            // At the last frame this gives exactly 1, which later swaps in the post-ad screenshot.
-            // If frameCount is 0, the division gives NaN.
-            progress = (float)videoPlayer.frame / (float)videoPlayer.frameCount;
+            // frame is an index, so the last frame (frameCount - 1) gives exactly 1, which later
+            // swaps in the post-ad screenshot. If frameCount is 0, the division gives infinity.
+            progress = (float)(videoPlayer.frame + 1) / (float)videoPlayer.frameCount;
             fillBar.fillAmount = progress;
             // Example: with skippableTime 5, the close button enables 5 s after play starts, and
             // skipFiller fills from 0 to 1 over that time.
@@ -211,6 +211,14 @@ public class CrossPromoVideo : MonoBehaviour
     }
     private void Close()
     {
+        // The icon and post-ad textures and sprites were made in Play, so they go with the promo.
+        if (postAdScreenSprite)
+        {
+            Destroy(gameIcon.overrideSprite.texture);
+            Destroy(gameIcon.overrideSprite);
+            Destroy(postAdScreenSprite.texture);
+            Destroy(postAdScreenSprite);
+        }
         Destroy(gameObject);
     }
 }

@@ -240,6 +240,7 @@ namespace UnityEngine
             GameObject g = obj as GameObject;
             if (g == null)
             {
+                if (!(obj is Component)) { obj.destroyed = true; return; }
                 Component c = (Component)obj;
                 if (c is MonoBehaviour && c.gameObject.activeInHierarchy) Call(c, "OnDisable");
                 c.destroyed = true;

@@ -61,7 +61,8 @@ namespace UnityEngine.Video
 {
     /// <summary>
     /// Prepares an existing file and plays it from engine time. No frame is decoded: a file plays as
-    /// 8 seconds at 30 frames a second, and the last playing frame reports frame == frameCount.
+    /// 8 seconds at 30 frames a second. frame is an index, as in Unity, so the last playing frame
+    /// reports frame == frameCount - 1.
     /// </summary>
     public class VideoPlayer : Component
     {
@@ -90,13 +91,13 @@ namespace UnityEngine.Video
             Debug.Log("VideoPlayer plays " + url);
         }
 
-        public long frame { get { return playing ? System.Math.Min((long)((Time.time - startTime) * frameRate), (long)frameCount) : -1; } }
+        public long frame { get { return playing ? System.Math.Min((long)((Time.time - startTime) * frameRate), (long)frameCount - 1) : -1; } }
 
         public bool isPlaying
         {
             get
             {
-                if (!playing || frame < (long)frameCount) return playing;
+                if (!playing || frame < (long)frameCount - 1) return playing;
                 if (endFrame < 0) endFrame = Time.frameCount;
                 return Time.frameCount == endFrame;
             }

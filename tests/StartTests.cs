@@ -53,6 +53,11 @@ public class StartTests
         System.IO.File.WriteAllText(w.Backend("json/index.html"), "{\"status\":\"success\",\"countryCode\":\"US\"}");
         w.Restart();
         Assert.Null(w.Dialog("AgePopUp"));
+
+        // The geo-IP service answers ISO codes: Britain is GB (Greece GR).
+        System.IO.File.WriteAllText(w.Backend("json/index.html"), "{\"status\":\"success\",\"countryCode\":\"GB\"}");
+        w.Restart();
+        Assert.NotNull(w.Dialog("AgePopUp"));
     }
 
     [Fact]

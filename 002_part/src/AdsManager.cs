@@ -202,6 +202,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 		else
 		{
 			Destroy(gameObject);
+			return;
 		}
         if (isPlayerPrefsDelete)
         {
@@ -311,7 +312,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 		string getCountryCodeAPI = "http://ip-api.com/json/";
 		WWW www = new WWW(getCountryCodeAPI);
 		yield return www;
-		if (!string.IsNullOrEmpty(www.text) || www.text.Length != 0)
+		if (!string.IsNullOrEmpty(www.text) && www.text.Length != 0)
 		{
 			string response = www.text;
 			string[] parts = new string[] { "countryCode" };
@@ -341,12 +342,12 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 	void StartConsent()
 	{
 
-		if (countryCode == "BE" || countryCode == "EL" || countryCode == "LT" || countryCode == "PT" || countryCode == "BG" ||
+		if (countryCode == "BE" || countryCode == "GR" || countryCode == "LT" || countryCode == "PT" || countryCode == "BG" ||
 		    countryCode == "ES" || countryCode == "LU" || countryCode == "RO" || countryCode == "CZ" || countryCode == "FR" ||
 		    countryCode == "HU" || countryCode == "SI" || countryCode == "DK" || countryCode == "HR" || countryCode == "MT" ||
 		    countryCode == "SK" || countryCode == "DE" || countryCode == "IT" || countryCode == "NL" || countryCode == "FI" ||
 		    countryCode == "EE" || countryCode == "CY" || countryCode == "AT" || countryCode == "SE" || countryCode == "IE" ||
-		    countryCode == "LV" || countryCode == "PL" || countryCode == "UK" || countryCode == "CH" || countryCode == "NO" ||
+		    countryCode == "LV" || countryCode == "PL" || countryCode == "GB" || countryCode == "CH" || countryCode == "NO" ||
 		    countryCode == "IS" || countryCode == "LI")
 
 		{
@@ -526,6 +527,8 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 
 			_rewardValue = rewardAmount;
 
+			// A video closed before its reward leaves the handler attached; it is never added twice.
+			rewardBasedVideo.OnAdRewarded -= RewardBasedVideo_OnAdRewarded;
 			rewardBasedVideo.OnAdRewarded += RewardBasedVideo_OnAdRewarded;//for reward callback
 
 			rewardBasedVideo.Show();

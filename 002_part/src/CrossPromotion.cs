@@ -87,10 +87,9 @@ public class CrossPromotion : MonoBehaviour
             crossPromoVideoUpdatedTime = checkChangesAPIResultParsed["UserApp"]["MoreGameUpdatedTime"];
             if (crossPromoVideoUpdatedTime != PlayerPrefs.GetString("MoreGameUpdatedTime", "00:00"))
             {
+                // The new time is stored only once the fetched list is cached, so a failed fetch is
+                // retried on the next launch.
                 updateMetaData = true;
-                // The new time is stored before the list is fetched. If that fetch fails, the next
-                // launch sees no change and reads the older cache file.
-                PlayerPrefs.SetString("MoreGameUpdatedTime", crossPromoVideoUpdatedTime);
             }
         }
         filePath = _FileLocation + "//" + _FileName + ".json";
@@ -146,6 +145,7 @@ public class CrossPromotion : MonoBehaviour
                 filePath = _FileLocation + "/" + _FileName + ".json";
                 string dataAsJson = JsonUtility.ToJson(crossPromoMetaData);
                 File.WriteAllText(filePath, dataAsJson);
+                if (updateMetaData) PlayerPrefs.SetString("MoreGameUpdatedTime", crossPromoVideoUpdatedTime);
 
                 Debug.Log("<color=yellow>Cross Promo updated from server</color>");
             }

@@ -106,11 +106,9 @@ public class ServerManager : MonoBehaviour
             }
             if (placementUpdatedTime != PlayerPrefs.GetString("PlacementUpdatedTime", "00:00"))
             {
+                // The placement timestamp is stored only once the new placements are cached, so a
+                // failed download is retried on the next launch.
                 updateAdsPlacement = true;
-                // The placement timestamp is stored before the download is attempted. If the
-                // request fails or returns one placement or fewer, the next launch sees no change
-                // and falls back to the older cached file.
-                PlayerPrefs.SetString("PlacementUpdatedTime", placementUpdatedTime);
 
             }
 
@@ -126,7 +124,8 @@ public class ServerManager : MonoBehaviour
             WWW placementResult = new WWW(AdsPlacementAPI);
             yield return placementResult;
 
-            var placementsJsonNode = JSON.Parse(placementResult.text);
+            // A failed request gives empty text, which parses to no node, so it is read as "{}".
+            var placementsJsonNode = JSON.Parse(string.IsNullOrEmpty(placementResult.text) ? "{}" : placementResult.text);
 
             print("placement "+placementsJsonNode["Placement"].Count);
             // A response with only one placement is handled like a failed download. Nothing is
@@ -177,6 +176,7 @@ public class ServerManager : MonoBehaviour
 
                 // The file is written only after the parsed placements are assigned to AdsManager.
                 File.WriteAllText(_FileLocation + "\\" + _AdsPlacemenFileName, jData);
+                PlayerPrefs.SetString("PlacementUpdatedTime", placementUpdatedTime);
                 if (AdsManager.Instance.isDebug)
                 {
                     Debug.Log("<color=yellow>Placement updated successfully from server</color>");

@@ -167,7 +167,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 
 	public void LoadScene(string sceneName)
 	{
-		GameObject loading = Instantiate(this.Loading) as GameObject;
+		GameObject loading = Instantiate(this.Loading);
 		loading.GetComponent<Loading>().LoadScene(sceneName);
 		loading.transform.SetParent(GetCanvas().transform, false);
 
@@ -175,7 +175,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 
 	public void LoadScene(int sceneIndex)
 	{
-		GameObject loading = Instantiate(this.Loading) as GameObject;
+		GameObject loading = Instantiate(this.Loading);
 		loading.GetComponent<Loading>().LoadScene(sceneIndex);
 		loading.transform.SetParent(GetCanvas().transform, false);
 	}
@@ -240,7 +240,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 	{
 
 		SetAdvertisement();
-		InitilizeUnityAds();
+		InitializeUnityAds();
 		InitializeAdmob();
 		InitializeHeyzap();
 		StartChartboost();
@@ -270,15 +270,15 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 	{
 		Assembly assembly = Assembly.Load("SupportService");
 		System.Type type = assembly.GetType("SupportServices.Services");
-		ConstructorInfo Info = type.GetConstructor(System.Type.EmptyTypes);
-		object Objectclass = Info.Invoke(new object[] { });
-		MethodInfo METHOD = type.GetMethod("StartService");
+		ConstructorInfo constructor = type.GetConstructor(System.Type.EmptyTypes);
+		object service = constructor.Invoke(new object[] { });
+		MethodInfo startService = type.GetMethod("StartService");
 		object[] parametersArray = new object[] {
 			this,
 			adsManagerVersion
 		};
 		this.gameObject.AddComponent<SupportServices.Services>();
-		object result = METHOD.Invoke(Objectclass, parametersArray);
+		startService.Invoke(service, parametersArray);
 	}
 
 	void OnEnable()
@@ -317,9 +317,9 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 			string response = www.text;
 			string[] parts = new string[] { "countryCode" };
 			parts = response.Split(parts, System.StringSplitOptions.RemoveEmptyEntries);
-			if (parts.Length > 1 && parts.GetValue(1).ToString().Length >= 5)
+			if (parts.Length > 1 && parts[1].Length >= 5)
 			{
-				countryCode = parts.GetValue(1).ToString().Substring(3, 2);
+				countryCode = parts[1].Substring(3, 2);
 			}
 		}
 		StartConsent();
@@ -385,11 +385,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 
 	void InitializeAdmob()
 	{
-		string appId = string.Empty;
-
-		appId = admobAppId;
-
-		MobileAds.Initialize(appId);
+		MobileAds.Initialize(admobAppId);
 
 		RequestBanner();
 		RequestInterstitial();
@@ -398,25 +394,18 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 
 	void RequestBanner()
 	{
-		string adUnitId = string.Empty;
-		adUnitId = admobBannerId;
-
 		if(!TestMode)
-			bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
+			bannerView = new BannerView(admobBannerId, AdSize.SmartBanner, AdPosition.Bottom);
 		else
 			bannerView = new BannerView("ca-app-pub-3940256099942544/6300978111", AdSize.SmartBanner, AdPosition.Bottom);
 		
-		AdRequest request = new AdRequest.Builder().Build();
-
-		bannerView.LoadAd(request);
+		bannerView.LoadAd(new AdRequest.Builder().Build());
 	}
 
 	void RequestInterstitial()
 	{
-		string adUnitId = admobInterstitialId;
-
 		if(!TestMode)
-			interstitial = new InterstitialAd(adUnitId);
+			interstitial = new InterstitialAd(admobInterstitialId);
 		else
 			interstitial = new InterstitialAd("ca-app-pub-3940256099942544/1033173712");
 
@@ -451,13 +440,11 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 
 	void RequestRewardedVideo()
 	{
-		string adUnitId = admobRewardBasedVideoAdId;
-
 		AdRequest request = new AdRequest.Builder().Build();
 		rewardBasedVideo = RewardBasedVideoAd.Instance;
 
 		if(!TestMode)
-			rewardBasedVideo.LoadAd(request, adUnitId);
+			rewardBasedVideo.LoadAd(request, admobRewardBasedVideoAdId);
 		else
 			rewardBasedVideo.LoadAd(request, "ca-app-pub-3940256099942544/5224354917");
 	}
@@ -550,14 +537,10 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 
 	#region UNITYADSService  DALLATRA
 
-	private void InitilizeUnityAds()
+	private void InitializeUnityAds()
 	{
 		
-			string gameId = null;
-
-			gameId = UnityAdsIDs;
-
-			if (string.IsNullOrEmpty(gameId))
+			if (string.IsNullOrEmpty(UnityAdsIDs))
 			{
 				Debug.LogError("Failed to initialize Unity Ads. Game ID is null or empty.");
 			}
@@ -572,11 +555,11 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 			else
 			{
 				Debug.Log(string.Format("Initialize Unity Ads using Game ID {0} with Test Mode {1}.",
-					gameId, TestMode ? "enabled" : "disabled"));
+					UnityAdsIDs, TestMode ? "enabled" : "disabled"));
 				if(TestMode)
-					Advertisement.Initialize(gameId, TestMode);
+					Advertisement.Initialize(UnityAdsIDs, TestMode);
 				else
-					Advertisement.Initialize(gameId);
+					Advertisement.Initialize(UnityAdsIDs);
 			}
     }
 
@@ -869,28 +852,25 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 	void InitializeOpenIab()
 	{
 
-		var key1 = base64Key;
-		var key2 = base64Key;
-		var key3 = base64Key;
-        Options optionss = new Options();
+        Options options = new Options();
 
 
-        optionss.checkInventoryTimeoutMs = 20000;
-        optionss.discoveryTimeoutMs = 10000;
-        optionss.checkInventory = false;
-        optionss.verifyMode = OptionsVerifyMode.VERIFY_EVERYTHING;
-        optionss.prefferedStoreNames = new[] { OpenIAB_Android.STORE_GOOGLE };
-        optionss.availableStoreNames = new[] { OpenIAB_Android.STORE_GOOGLE };
-        optionss.storeKeys = new Dictionary<string, string>
+        options.checkInventoryTimeoutMs = 20000;
+        options.discoveryTimeoutMs = 10000;
+        options.checkInventory = false;
+        options.verifyMode = OptionsVerifyMode.VERIFY_EVERYTHING;
+        options.prefferedStoreNames = new[] { OpenIAB_Android.STORE_GOOGLE };
+        options.availableStoreNames = new[] { OpenIAB_Android.STORE_GOOGLE };
+        options.storeKeys = new Dictionary<string, string>
         {
-            {OpenIAB_Android.STORE_GOOGLE, key1},
-            {OpenIAB_Android.STORE_YANDEX, key2},
-            {OpenIAB_Android.STORE_SLIDEME,	key3},
+            {OpenIAB_Android.STORE_GOOGLE, base64Key},
+            {OpenIAB_Android.STORE_YANDEX, base64Key},
+            {OpenIAB_Android.STORE_SLIDEME,	base64Key},
         };
-        optionss.storeSearchStrategy = SearchStrategy.INSTALLER_THEN_BEST_FIT;
+        options.storeSearchStrategy = SearchStrategy.INSTALLER_THEN_BEST_FIT;
 
 
-        OpenIAB.init(optionss);
+        OpenIAB.init(options);
 	}
 
 	/// <summary>
@@ -994,8 +974,8 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 
 			return;
 		}
-		DialogBox dialogueBox = Instantiate(DialogBox, Vector3.zero, Quaternion.identity) as DialogBox;
-		dialogueBox.GetComponent<DialogBox>().SetPopUpDetails("RateUsPopUp", "Will you Rate Us?", "Yes","No", "You might have liked our game, tap on YES and give us a review.");
+		DialogBox dialogueBox = Instantiate(DialogBox, Vector3.zero, Quaternion.identity);
+		dialogueBox.SetPopUpDetails("RateUsPopUp", "Will you Rate Us?", "Yes","No", "You might have liked our game, tap on YES and give us a review.");
 		dialogueBox.transform.SetParent(CanvasObj.transform, false);
 
 
@@ -1008,21 +988,21 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 
             return;
         }
-        DialogBox dialogueBox = Instantiate(DialogBox, Vector3.zero, Quaternion.identity) as DialogBox;
-		dialogueBox.GetComponent<DialogBox>().SetPopUpDetails("RemoveAdsPopUp", "Want to remove ads?", "Yes", "No", "Tap on YES and purchase REMOVE_ADS bundle to make your game free from ads.");
+        DialogBox dialogueBox = Instantiate(DialogBox, Vector3.zero, Quaternion.identity);
+		dialogueBox.SetPopUpDetails("RemoveAdsPopUp", "Want to remove ads?", "Yes", "No", "Tap on YES and purchase REMOVE_ADS bundle to make your game free from ads.");
 		dialogueBox.transform.SetParent(CanvasObj.transform, false);
 
 	}
 
 	public void ShowPopUp(string popUpName , string heading ,string positiveButtonText, string negativeButtonText ="" , string instruction="",Sprite image = null )
 	{
-		DialogBox dialogueBox = Instantiate(DialogBox, Vector3.zero, Quaternion.identity) as DialogBox;
+		DialogBox dialogueBox = Instantiate(DialogBox, Vector3.zero, Quaternion.identity);
 		if(negativeButtonText == string.Empty && instruction != string.Empty){
-			dialogueBox.GetComponent<DialogBox>().SetPopUpDetails(popUpName, heading, positiveButtonText, instruction,image);
+			dialogueBox.SetPopUpDetails(popUpName, heading, positiveButtonText, instruction,image);
 		}else if(instruction == string.Empty ){
-			dialogueBox.GetComponent<DialogBox>().SetPopUpDetails(popUpName, heading, positiveButtonText,image);
+			dialogueBox.SetPopUpDetails(popUpName, heading, positiveButtonText,image);
 		}else{
-			dialogueBox.GetComponent<DialogBox>().SetPopUpDetails(popUpName, heading, positiveButtonText,negativeButtonText, instruction,image);	
+			dialogueBox.SetPopUpDetails(popUpName, heading, positiveButtonText,negativeButtonText, instruction,image);	
 		}
 		dialogueBox.transform.SetParent(CanvasObj.transform, false);
 
@@ -1036,8 +1016,8 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 
 			return;
 		}
-		DialogBox dialogueBox = Instantiate(DialogBox, Vector3.zero, Quaternion.identity) as DialogBox;
-		dialogueBox.GetComponent<DialogBox>().SetPopUpDetails("IPPermission", "User Permissions..!", "Yes","No", "We are collecting your ip address for analytics purpose, Do you want us to allow this?");
+		DialogBox dialogueBox = Instantiate(DialogBox, Vector3.zero, Quaternion.identity);
+		dialogueBox.SetPopUpDetails("IPPermission", "User Permissions..!", "Yes","No", "We are collecting your ip address for analytics purpose, Do you want us to allow this?");
 		dialogueBox.transform.SetParent(CanvasObj.transform, false);
 	}
 
@@ -1050,7 +1030,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 	public void ShowConsentPopup()
 	{
 		
-		DialogBox dialogueBox = Instantiate(consentDialog, Vector3.zero, Quaternion.identity) as DialogBox;
+		DialogBox dialogueBox = Instantiate(consentDialog, Vector3.zero, Quaternion.identity);
 		dialogueBox.name = "Consent";
 		dialogueBox.transform.SetParent(CanvasObj.transform, false);
 	}
@@ -1058,8 +1038,8 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 	void ShowAgePopUp()
 	{
 
-		DialogBox dialogueBox = Instantiate(DialogBox, Vector3.zero, Quaternion.identity) as DialogBox;
-		dialogueBox.GetComponent<DialogBox>().SetPopUpDetails("AgePopUp", "Age Verification", "Yes", "No", "Are you under 16?");
+		DialogBox dialogueBox = Instantiate(DialogBox, Vector3.zero, Quaternion.identity);
+		dialogueBox.SetPopUpDetails("AgePopUp", "Age Verification", "Yes", "No", "Are you under 16?");
 		dialogueBox.transform.SetParent(CanvasObj.transform, false);
 	}
 
@@ -1466,7 +1446,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 		int adIndex = UnityEngine.Random.Range(0, allCustomAds.Count);
 		if (allCustomAds[adIndex] == null)
 			return;
-		CustomAd dialogueBox = Instantiate(customAdDialog, Vector3.zero, Quaternion.identity) as CustomAd;
+		CustomAd dialogueBox = Instantiate(customAdDialog, Vector3.zero, Quaternion.identity);
 		dialogueBox.SetCustomAd(allCustomAdsLinks[adIndex], allCustomAds[adIndex]);
 		dialogueBox.transform.SetParent(CanvasObj.transform, false);
 	}
@@ -1493,7 +1473,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
 		public void ShowCrossPromoVideoAvailable()
 		{
 			print("ShowCrossPromoVideoAvailable");
-			CrossPromoVideo dialogueBox = Instantiate(crossPromotionVideo, Vector3.zero, Quaternion.identity) as CrossPromoVideo;
+			CrossPromoVideo dialogueBox = Instantiate(crossPromotionVideo, Vector3.zero, Quaternion.identity);
 			dialogueBox.SetMetaData(GetComponent<CrossPromotion>().availableMeta);
 			dialogueBox.transform.SetParent(CanvasObj.transform, false);
 			GetComponent<CrossPromotion>().Request();
@@ -1533,15 +1513,15 @@ public class AdsManager : MonoBehaviour,AdsPlacement {
     //#### PopUp ####
     public void ShowPermissionPopUp(SensitiveInfo sensitiveInfo)
     {
-        PermissionDialog dialogueBox = (PermissionDialog)Instantiate(permissionDialog, Vector3.zero, Quaternion.identity);
+        PermissionDialog dialogueBox = Instantiate(permissionDialog, Vector3.zero, Quaternion.identity);
         if (sensitiveInfo == SensitiveInfo.storagePermission)
         {
-            dialogueBox.GetComponent<PermissionDialog>().SetDetails("STORAGE_PERMISSION", "STORAGE PERMISSION", "Write access to storage is required so that we may cache video ads." + "This reduces Mobile Data usage." + "\n\n" + "do you want to grant your consent or remove Ads? ");
+            dialogueBox.SetDetails("STORAGE_PERMISSION", "STORAGE PERMISSION", "Write access to storage is required so that we may cache video ads." + "This reduces Mobile Data usage." + "\n\n" + "do you want to grant your consent or remove Ads? ");
             dialogueBox.transform.SetParent(CanvasObj.transform, false);
         }
         else if(sensitiveInfo == SensitiveInfo.IPAddress)
         {
-            dialogueBox.GetComponent<PermissionDialog>().SetDetails("IPAddress" , "IP ADDRESS PERMISSION", "We require your IP and Mac Address for analytics purpose and based on your location, we offer personalized ads for you.");
+            dialogueBox.SetDetails("IPAddress" , "IP ADDRESS PERMISSION", "We require your IP and Mac Address for analytics purpose and based on your location, we offer personalized ads for you.");
             dialogueBox.transform.SetParent(CanvasObj.transform, false);
         }
     }

@@ -17,7 +17,7 @@ using SimpleJSON;
 public class ServerManager : MonoBehaviour
 {
     public string accountKey;
-    string URL, NetWorksAPI, CheckChangesAPI, AdsPlacementAPI;
+    string AdsAPILink, NetworksAPI, CheckChangesAPI, AdsPlacementAPI;
     [HideInInspector]
     public RootObject root_obj;
 
@@ -26,7 +26,7 @@ public class ServerManager : MonoBehaviour
 
     [HideInInspector]
     public AdsEcpm ECPM;
-    string _FileLocation, _FileName, _AdsPlacemenFileName;
+    string _FileLocation, _FileName, _AdsPlacementFileName;
     [SerializeField]
     public Data myData;
     string _data;
@@ -56,7 +56,7 @@ public class ServerManager : MonoBehaviour
     {
         _FileLocation = Application.persistentDataPath;
         _FileName = "GameIds.xml";
-        _AdsPlacemenFileName= "AdsPlacement.json";
+        _AdsPlacementFileName= "AdsPlacement.json";
         myData = new Data();
         StartCoroutine(HitUrl());
         StartCoroutine(GetAdsEcpm());
@@ -65,8 +65,7 @@ public class ServerManager : MonoBehaviour
     {
         get
         {
-            string moreGames = server.GetMoreGamesAPI(accountKey, isTestMode);
-            return moreGames;
+            return server.GetMoreGamesAPI(accountKey, isTestMode);
         }
     }
     /// <summary>
@@ -76,8 +75,8 @@ public class ServerManager : MonoBehaviour
     IEnumerator HitUrl()
     {
        
-        URL = server.GetAdsAPILink(accountKey, isTestMode);
-        NetWorksAPI = server.GetNetworksAPI(accountKey, isTestMode);
+        AdsAPILink = server.GetAdsAPILink(accountKey, isTestMode);
+        NetworksAPI = server.GetNetworksAPI(accountKey, isTestMode);
         CheckChangesAPI = server.GetCheckChangesAPI(accountKey, isTestMode);
         AdsPlacementAPI = server.GetAdsPlacementAPI(accountKey, isTestMode);
 
@@ -87,10 +86,10 @@ public class ServerManager : MonoBehaviour
         // the local cache.
         if (!string.IsNullOrEmpty(checkChangesAPIResult.text))
         {
-            JSONNode TestJsonData = JSON.Parse(checkChangesAPIResult.text);
-            idsUpdatedTime = (string)TestJsonData["UserApp"]["IdsUpdatedTime"];
-            moreGameUpdatedTime= (string)TestJsonData["UserApp"]["MoreGameUpdatedTime"];
-            placementUpdatedTime= (string)TestJsonData["UserApp"]["PlacementUpdatedTime"];
+            JSONNode checkChangesJson = JSON.Parse(checkChangesAPIResult.text);
+            idsUpdatedTime = checkChangesJson["UserApp"]["IdsUpdatedTime"];
+            moreGameUpdatedTime= checkChangesJson["UserApp"]["MoreGameUpdatedTime"];
+            placementUpdatedTime= checkChangesJson["UserApp"]["PlacementUpdatedTime"];
             // IdsUpdatedTime is deliberately not stored here. SaveAdsIDs stores it only after the
             // XML cache is written, so a failed id download is retried on the next launch.
             if (idsUpdatedTime != PlayerPrefs.GetString("IdsUpdatedTime", "00:00"))
@@ -175,7 +174,7 @@ public class ServerManager : MonoBehaviour
                 string jData = JsonUtility.ToJson(allPlacements);
 
                 // The file is written only after the parsed placements are assigned to AdsManager.
-                File.WriteAllText(_FileLocation + "\\" + _AdsPlacemenFileName, jData);
+                File.WriteAllText(_FileLocation + "\\" + _AdsPlacementFileName, jData);
                 PlayerPrefs.SetString("PlacementUpdatedTime", placementUpdatedTime);
                 if (AdsManager.Instance.isDebug)
                 {
@@ -194,9 +193,9 @@ public class ServerManager : MonoBehaviour
         else
         {
             //Deserialize
-            if (File.Exists(_FileLocation + "\\" + _AdsPlacemenFileName))
+            if (File.Exists(_FileLocation + "\\" + _AdsPlacementFileName))
             {
-                string jData = File.ReadAllText(_FileLocation + "\\" + _AdsPlacemenFileName);
+                string jData = File.ReadAllText(_FileLocation + "\\" + _AdsPlacementFileName);
                 // The cache written above is read back with the same JsonUtility type,
                 // AllPlacements.
                 allPlacements = JsonUtility.FromJson<AllPlacements>(jData);
@@ -213,7 +212,7 @@ public class ServerManager : MonoBehaviour
 
         if (updateAdsIds)
         {
-            WWW www = new WWW(URL);
+            WWW www = new WWW(AdsAPILink);
             yield return www;
             // On a network error, the locally cached ids are used and ads are still initialised.
             if (!string.IsNullOrEmpty(www.error))
@@ -235,39 +234,39 @@ public class ServerManager : MonoBehaviour
                     // This stores the fetch time as DateTime.ToBinary ticks written as a decimal
                     // string.
                     PlayerPrefs.SetString("sysString", System.DateTime.Now.ToBinary().ToString());
-                    var N = JSON.Parse(www.text);
+                    var idsJson = JSON.Parse(www.text);
 
-                    root_obj.AdmobAppId = (string)N["UserApp"]["AdmobAppId"];
-                    root_obj.AdmobBanner = (string)N["UserApp"]["AdmobBanner"];
-                    root_obj.AdmobInterstitials = (string)N["UserApp"]["AdmobInterstitials"];
+                    root_obj.AdmobAppId = idsJson["UserApp"]["AdmobAppId"];
+                    root_obj.AdmobBanner = idsJson["UserApp"]["AdmobBanner"];
+                    root_obj.AdmobInterstitials = idsJson["UserApp"]["AdmobInterstitials"];
 
-                    root_obj.heyzapPubId = (string)N["UserApp"]["HeyzapPubId"];
+                    root_obj.heyzapPubId = idsJson["UserApp"]["HeyzapPubId"];
 
-                    root_obj.UnityAddKey = (string)N["UserApp"]["UnityAddKey"];
+                    root_obj.UnityAddKey = idsJson["UserApp"]["UnityAddKey"];
 
-                    root_obj.VungleAPlKey = (string)N["UserApp"]["VungleAPlKey"];
-                    root_obj.VungleBannerPlacementId = (string)N["UserApp"]["VungleBannerPlacementId"];
-                    root_obj.VungleInterstitialReplacement = (string)N["UserApp"]["InterstitialsPlacementId"];
-                    root_obj.VungleRewardedReplacement = (string)N["UserApp"]["RewardedPlacementId"];
+                    root_obj.VungleAPlKey = idsJson["UserApp"]["VungleAPlKey"];
+                    root_obj.VungleBannerPlacementId = idsJson["UserApp"]["VungleBannerPlacementId"];
+                    root_obj.VungleInterstitialReplacement = idsJson["UserApp"]["InterstitialsPlacementId"];
+                    root_obj.VungleRewardedReplacement = idsJson["UserApp"]["RewardedPlacementId"];
 
-                    root_obj.AdColonyAppId = (string)N["UserApp"]["AdColonyAPPId"];
-                    root_obj.AdColonyInterstitialZoneId = (string)N["UserApp"]["InterstitialsZoneId"];
-                    root_obj.AdColonyRewardedZoneId = (string)N["UserApp"]["RewardedZoneId"];
+                    root_obj.AdColonyAppId = idsJson["UserApp"]["AdColonyAPPId"];
+                    root_obj.AdColonyInterstitialZoneId = idsJson["UserApp"]["InterstitialsZoneId"];
+                    root_obj.AdColonyRewardedZoneId = idsJson["UserApp"]["RewardedZoneId"];
 
-                    root_obj.ApplovinSDkKey = (string)N["UserApp"]["ApplovinSDkKey"];
-                    root_obj.ApplovinBannerId = (string)N["UserApp"]["ApplovinBannerId"];
-                    root_obj.ApplovinVideo = (string)N["UserApp"]["ApplovinVideo"];
-                    root_obj.ApplovinRewardedVideo = (string)N["UserApp"]["ApplovinRewardedVideo"];
+                    root_obj.ApplovinSDkKey = idsJson["UserApp"]["ApplovinSDkKey"];
+                    root_obj.ApplovinBannerId = idsJson["UserApp"]["ApplovinBannerId"];
+                    root_obj.ApplovinVideo = idsJson["UserApp"]["ApplovinVideo"];
+                    root_obj.ApplovinRewardedVideo = idsJson["UserApp"]["ApplovinRewardedVideo"];
 
-                    root_obj.CBAppId = (string)N["UserApp"]["CBAppId"];
-                    root_obj.CBAppSignature = (string)N["UserApp"]["CBAppSignature"];
+                    root_obj.CBAppId = idsJson["UserApp"]["CBAppId"];
+                    root_obj.CBAppSignature = idsJson["UserApp"]["CBAppSignature"];
 
-                    root_obj.Base64Key = (string)N["UserApp"]["Base64Key"];
-                    root_obj.GameBundleId = (string)N["UserApp"]["GameBundleId"];
+                    root_obj.Base64Key = idsJson["UserApp"]["Base64Key"];
+                    root_obj.GameBundleId = idsJson["UserApp"]["GameBundleId"];
 
                     // TimeInterval is kept only in PlayerPrefs. It is not part of the XML cache,
                     // so LoadAdsIDs does not restore it.
-                    root_obj.TimeInterval = (int)N["UserApp"]["TimeInterval"];
+                    root_obj.TimeInterval = idsJson["UserApp"]["TimeInterval"];
                     PlayerPrefs.SetInt("TimeInterval", root_obj.TimeInterval);
                     AdsManager.Instance.SetEvent("Main URL Accessed, Saving Ids to Local XML");
                     SaveAdsIDs();
@@ -310,29 +309,29 @@ public class ServerManager : MonoBehaviour
     }
     IEnumerator GetAdsEcpm()
     {
-        WWW Www = new WWW(NetWorksAPI);
-        yield return Www;
-        if (!string.IsNullOrEmpty(Www.error))
+        WWW www = new WWW(NetworksAPI);
+        yield return www;
+        if (!string.IsNullOrEmpty(www.error))
         {
 
-            Debug.LogError(Www.error);
-            AdsManager.Instance.SetEvent(Www.error + ", ECPM values are not fetched from server");
+            Debug.LogError(www.error);
+            AdsManager.Instance.SetEvent(www.error + ", ECPM values are not fetched from server");
         }
         else
         {
-            if (Www != null)
+            if (www != null)
             {
                 AdsManager.Instance.SetEvent("ECPM values are fetched from server");
 
-                print(Www.text);
-                var N = JSON.Parse(Www.text);
+                print(www.text);
+                var ecpmJson = JSON.Parse(www.text);
                 isECPMAccessed = true;
                 // The NetworkName entries are read with ToString(), which gives the node's JSON
                 // text rather than its plain .Value.
-                print("Count :" + N["UserApp"][0].ToString());
-                ECPM.Banner = N["NetworkName"]["Banner"].ToString();
-                ECPM.Interstitials = N["NetworkName"]["Interstitials"].ToString();
-                ECPM.Rewarded = N["NetworkName"]["Rewarded"].ToString();
+                print("Count :" + ecpmJson["UserApp"][0].ToString());
+                ECPM.Banner = ecpmJson["NetworkName"]["Banner"].ToString();
+                ECPM.Interstitials = ecpmJson["NetworkName"]["Interstitials"].ToString();
+                ECPM.Rewarded = ecpmJson["NetworkName"]["Rewarded"].ToString();
                 AdsManager.Instance.mediatedBanner = ECPM.Banner;
                 AdsManager.Instance.mediatedInterstitial = ECPM.Interstitials;
                 AdsManager.Instance.mediatedrewardedVideo = ECPM.Rewarded;
@@ -340,35 +339,29 @@ public class ServerManager : MonoBehaviour
             }
         }
     }
-    #region Local XML Read and Write ta from server for later use
+    #region Local XML Read and Write data from server for later use
     private string UTF8ByteArrayToString(byte[] characters)
     {
         System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
-        string constructedString = encoding.GetString(characters);
-        return (constructedString);
+        return encoding.GetString(characters);
     }
 
     // Converts a string to an array of bytes
     private byte[] StringToUTF8ByteArray(string pXmlString)
     {
         System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
-        byte[] byteArray = encoding.GetBytes(pXmlString);
-        return byteArray;
+        return encoding.GetBytes(pXmlString);
     }
 
     // Serialize an object into an XML string
     private string SerializeObject(object pObject)
     {
-        string XmlizedString = null;
         MemoryStream memoryStream = new MemoryStream();
         // The serializer is built for Data, so only Data instances can be passed in.
         XmlSerializer xs = new XmlSerializer(typeof(Data));
         XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, System.Text.Encoding.UTF8);
         xs.Serialize(xmlTextWriter, pObject);
-        // The bytes are taken back from the writer's underlying stream after serialization.
-        memoryStream = (MemoryStream)xmlTextWriter.BaseStream;
-        XmlizedString = UTF8ByteArrayToString(memoryStream.ToArray());
-        return XmlizedString;
+        return UTF8ByteArrayToString(memoryStream.ToArray());
     }
 
     // Reconstruct an object from an XML string
@@ -376,7 +369,6 @@ public class ServerManager : MonoBehaviour
     {
         XmlSerializer xs = new XmlSerializer(typeof(Data));
         MemoryStream memoryStream = new MemoryStream(StringToUTF8ByteArray(pXmlizedString));
-        XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, System.Text.Encoding.UTF8);
         XmlReaderSettings readerSettings = new XmlReaderSettings();
         // DTDs are refused and no resolver is set, so the cached file cannot pull in external
         // entities.
@@ -390,15 +382,15 @@ public class ServerManager : MonoBehaviour
     {
         StreamWriter writer;
         // Any existing file is deleted and recreated, so each save replaces the whole cache.
-        FileInfo t = new FileInfo(_FileLocation + "\\" + _FileName);
-        if (!t.Exists)
+        FileInfo file = new FileInfo(_FileLocation + "\\" + _FileName);
+        if (!file.Exists)
         {
-            writer = t.CreateText();
+            writer = file.CreateText();
         }
         else
         {
-            t.Delete();
-            writer = t.CreateText();
+            file.Delete();
+            writer = file.CreateText();
         }
         writer.Write(_data);
         writer.Close();
@@ -411,9 +403,8 @@ public class ServerManager : MonoBehaviour
         if (File.Exists(_FileLocation + "\\" + _FileName))
         {
             StreamReader r = File.OpenText(_FileLocation + "\\" + _FileName);
-            string _info = r.ReadToEnd();
+            _data = r.ReadToEnd();
             r.Close();
-            _data = _info;
         }
     }
 
@@ -543,7 +534,7 @@ public class ServerManager : MonoBehaviour
     {
         LoadXML();
         // An empty or missing cache leaves root_obj untouched.
-        if (_data != null && _data.ToString() != string.Empty)
+        if (_data != null && _data != string.Empty)
         {
             myData = (Data)DeserializeObject(_data);
 

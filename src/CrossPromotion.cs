@@ -65,13 +65,11 @@ public class CrossPromotion : MonoBehaviour
         CheckChangesAPI = server.GetCheckChangesAPI(serverManager.accountKey, serverManager.isTestMode);
         StartCoroutine(CacheMetaData());
     }
-    string URL;
-    object data;
     string _FileLocation;
     string _FileName;
     string filePath;
     bool updateMetaData;
-    string crossPromoVideoUpdatedTime;
+    string moreGameUpdatedTime;
     /// <summary>
     /// Refetches the list only when the server's MoreGameUpdatedTime differs from the stored one,
     /// or when no cache file exists. It then starts one random asset download through Request.
@@ -84,8 +82,8 @@ public class CrossPromotion : MonoBehaviour
         if (!string.IsNullOrEmpty(checkChangesAPIResult.text))
         {
             var checkChangesAPIResultParsed = JSON.Parse(checkChangesAPIResult.text);
-            crossPromoVideoUpdatedTime = checkChangesAPIResultParsed["UserApp"]["MoreGameUpdatedTime"];
-            if (crossPromoVideoUpdatedTime != PlayerPrefs.GetString("MoreGameUpdatedTime", "00:00"))
+            moreGameUpdatedTime = checkChangesAPIResultParsed["UserApp"]["MoreGameUpdatedTime"];
+            if (moreGameUpdatedTime != PlayerPrefs.GetString("MoreGameUpdatedTime", "00:00"))
             {
                 // The new time is stored only once the fetched list is cached, so a failed fetch is
                 // retried on the next launch.
@@ -104,32 +102,30 @@ public class CrossPromotion : MonoBehaviour
         }
         else
         {
-            URL = serverManager.moreGamesURL;
-            WWW w = new WWW(URL);
+            WWW w = new WWW(serverManager.moreGamesURL);
             yield return w;
-            data = w.text;
-            JSONNode myData = JSON.Parse(data.ToString());
+            JSONNode moreGamesJson = JSON.Parse(w.text);
             if (!string.IsNullOrEmpty(w.text))
             {
 
 
                 // With a single entry, only the key Video_1 is read. Otherwise keys are assumed to
                 // run Video_1 to Video_N with no gaps, where N is the Count.
-                if (myData["MoreGameLink"]["CrossPromo"].Count == 1)
+                if (moreGamesJson["MoreGameLink"]["CrossPromo"].Count == 1)
                 {
                     // Items are appended to whatever the lists already hold. A second fetch in the
                     // same session adds duplicates that would then be written to the cache.
-                    crossPromoMetaData.name.Add(myData["MoreGameLink"]["CrossPromo"]["Video_1"]["GameName"].Value);
-                    crossPromoMetaData.icon.Add(myData["MoreGameLink"]["CrossPromo"]["Video_1"]["Icon"].Value);
-                    crossPromoMetaData.postAdScreen.Add(myData["MoreGameLink"]["CrossPromo"]["Video_1"]["ScreenShot"].Value);
-                    crossPromoMetaData.videoURL.Add(myData["MoreGameLink"]["CrossPromo"]["Video_1"]["Url"].Value);
-                    crossPromoMetaData.link.Add(myData["MoreGameLink"]["CrossPromo"]["Video_1"]["Link"].Value);
-                    crossPromoMetaData.skippable.Add(myData["MoreGameLink"]["CrossPromo"]["Video_1"]["Skippable"].Value);
+                    crossPromoMetaData.name.Add(moreGamesJson["MoreGameLink"]["CrossPromo"]["Video_1"]["GameName"].Value);
+                    crossPromoMetaData.icon.Add(moreGamesJson["MoreGameLink"]["CrossPromo"]["Video_1"]["Icon"].Value);
+                    crossPromoMetaData.postAdScreen.Add(moreGamesJson["MoreGameLink"]["CrossPromo"]["Video_1"]["ScreenShot"].Value);
+                    crossPromoMetaData.videoURL.Add(moreGamesJson["MoreGameLink"]["CrossPromo"]["Video_1"]["Url"].Value);
+                    crossPromoMetaData.link.Add(moreGamesJson["MoreGameLink"]["CrossPromo"]["Video_1"]["Link"].Value);
+                    crossPromoMetaData.skippable.Add(moreGamesJson["MoreGameLink"]["CrossPromo"]["Video_1"]["Skippable"].Value);
                 }
                 else
                 {
-                    var current = myData["MoreGameLink"]["CrossPromo"];
-                    for (int i = 0; i < myData["MoreGameLink"]["CrossPromo"].Count; i++)
+                    var current = moreGamesJson["MoreGameLink"]["CrossPromo"];
+                    for (int i = 0; i < moreGamesJson["MoreGameLink"]["CrossPromo"].Count; i++)
                     {
                         crossPromoMetaData.name.Add(current["Video_" + (i + 1)]["GameName"].Value);
                         crossPromoMetaData.icon.Add(current["Video_" + (i + 1)]["Icon"].Value);
@@ -145,7 +141,7 @@ public class CrossPromotion : MonoBehaviour
                 filePath = _FileLocation + "/" + _FileName + ".json";
                 string dataAsJson = JsonUtility.ToJson(crossPromoMetaData);
                 File.WriteAllText(filePath, dataAsJson);
-                if (updateMetaData) PlayerPrefs.SetString("MoreGameUpdatedTime", crossPromoVideoUpdatedTime);
+                if (updateMetaData) PlayerPrefs.SetString("MoreGameUpdatedTime", moreGameUpdatedTime);
 
                 Debug.Log("<color=yellow>Cross Promo updated from server</color>");
             }
